@@ -375,6 +375,8 @@ public class BBGameController : MonoBehaviour {
 	/// only on the ship being controlled.
 	/// </summary>
 	void executeChangeShip(){
+		playerShipsEnemyFinderRIGHT[currentShip].tag = "Untagged";
+		playerShipsEnemyFinderLEFT[currentShip].tag = "Untagged";
 		if(currentShip<playerShips.Length-1){
 			playerShips[currentShip].GetComponent<BBShipController>().controlledByInput = false;
 			playerShipsActiveIdentifier[currentShip].SetActive(false);
