@@ -148,9 +148,9 @@ public static class BBLevelHost {
 		controller._ChatController.AddComponent<ChatGui>();
 		controller._uiroot = make("UI Root",null).AddComponent<UIRoot>();
 
-		controller.mobileCommands = make("MobileCommands",null);
+		controller.mobileCommands = make("MobileCommands",null,false);
 		controller.ButtonARROW_UP_accelerator = make("ButtonARROW_UP_accelerator",controller.mobileCommands);
-		controller.mobileOnlyArrowsCommands = make("MobileOnlyArrowsCommands",null);
+		controller.mobileOnlyArrowsCommands = make("MobileOnlyArrowsCommands",null,false);
 		// Their messages go to the controlled ship, which gets them once the battle starts.
 		foreach(string name in new[]{"ButtonSHOOTFront","ButtonSHOOTLeft","ButtonSHOOTRight"}) button(name,controller.mobileCommands,null,name);
 		foreach(string name in new[]{"ButtonARROW_DX","ButtonARROW_SX","ButtonARROW_UP"}) button(name,controller.mobileOnlyArrowsCommands,null,name);
