@@ -14,6 +14,11 @@ public static class BBLevelHost {
 	// BBPostScore's URL, a setting: Main points it at the score-server stand-in.
 	public static string scoreUrl;
 
+	// The scenes by build index: the main menu, then this level.
+	static BBLevelHost(){
+		Application.levelNames = new[]{"MainMenu",levelScene};
+	}
+
 	static void Main(){
 		scoreUrl = ScoreServer.start();
 		string line;
@@ -83,7 +88,6 @@ public static class BBLevelHost {
 		while(Application.levelToLoad!=null){
 			string scene = Application.levelToLoad;
 			Application.levelToLoad = null;
-			Application.levelNames = new[]{"MainMenu",levelScene};
 			Application.loadedLevel = Array.IndexOf(Application.levelNames,scene);
 			if(scene==levelScene){
 				Engine.load(buildLevel);

@@ -31,6 +31,7 @@ namespace UnityEngine {
 			if(go != null){
 				foreach(Transform child in go.transform.children.ToArray()) Destroy(child.gameObject);
 				foreach(Component c in go.components) c.destroyed = true;
+				go.transform.destroyed = true;
 				go.transform.parent = null;
 				GameObject.all.Remove(go);
 			}
@@ -248,7 +249,7 @@ namespace UnityEngine {
 	public static class Engine {
 		internal class Invoked { public MonoBehaviour target; public string method; public double due; public float rate; }
 
-		public static double time;
+		internal static double time;
 		internal static bool loading;
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static List<Invoked> invokes = new List<Invoked>();
