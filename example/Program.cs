@@ -66,10 +66,11 @@ public static class BBLevelHost {
 		case "sink":
 			GameObject ship = GameObject.Find(words[1]);
 			Object.Destroy(ship);
+			GameObject controller = GameObject.Find("BBGameController");
 			if(ship.tag=="enemy"){
-				GameObject.Find("BBGameController").SendMessage("gotPirateDead");
+				controller.SendMessage("gotPirateDead");
 			}else{
-				GameObject.Find("BBGameController").SendMessage("gotPlayerDead",ship);
+				controller.SendMessage("gotPlayerDead",ship);
 			}
 			break;
 		case "show":
@@ -164,8 +165,8 @@ public static class BBLevelHost {
 		button("ButtonSTART_GAME",startingPanel,controllerGO,"gotButtonClick");
 		GameObject battleWindow = make("ContainerDuringGameWindow",null);
 		labels(battleWindow,"LabelPirateKilled","LabelCurrentPlayerShipsLeft","LabelCurrentEnemyLeft","LabelSecondsCounter");
+		battleWindow.transform.FindChild("LabelPirateKilled").GetComponent<UILabel>().text = "Pirate ship sunk!";
 		button("ButtonCHANGE_SHIP",battleWindow,controllerGO,"gotButtonClick");
-		GameObject.Find("LabelPirateKilled").GetComponent<UILabel>().text = "Pirate ship sunk!";
 		button("BBChatButton",battleWindow,controllerGO,"gotButtonClick");
 		make("VerticalSliderCameraZoom",battleWindow).AddComponent<UISlider>();
 		foreach(string name in new[]{"ContainerGameOver","ContainerGameVictory"}){
