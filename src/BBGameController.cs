@@ -257,6 +257,8 @@ public class BBGameController : MonoBehaviour {
 
 				playerShipsEnemyFinderRIGHT[i] = playerShips[i].transform.FindChild("pirateFindPointRIGHT").gameObject;
 				playerShipsEnemyFinderLEFT[i] = playerShips[i].transform.FindChild("pirateFindPointLEFT").gameObject;
+				playerShipsEnemyFinderRIGHT[i].tag = "Untagged";
+				playerShipsEnemyFinderLEFT[i].tag = "Untagged";
 				playerShips[i].transform.FindChild("environmentSound").GetComponent<AudioSource>().enabled = false;
 			}
 		}

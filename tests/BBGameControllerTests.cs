@@ -129,6 +129,7 @@ public class BBGameControllerTests {
 		Assert.Equal("Player Ships : 2",text("LabelCurrentPlayerShipsLeft"));
 		// The comment in gotPlayerDead: control ends on index 1 of the survivors, and wraps to 0 for one.
 		Assert.Equal("Ship3",controlled());
+		Assert.All(new[]{"pirateFindPointRIGHT","pirateFindPointLEFT"},t => Assert.Equal("Ship3",GameObject.FindGameObjectsWithTag(t).Single().transform.parent.gameObject.name));
 		more("sink Ship3");
 		Assert.Equal("Player Ships : 1",text("LabelCurrentPlayerShipsLeft"));
 		Assert.Equal("Ship2",controlled());
