@@ -298,12 +298,12 @@ public class BBGameController : MonoBehaviour {
 	}
 
 	void gotPirateDead(){
-		GameObject[] tGO = GameObject.FindGameObjectsWithTag("enemy");
-		LabelCurrentEnemyLeft.text = "Pirates Ships : "+ tGO.Length.ToString();
+		GameObject[] enemyShips = GameObject.FindGameObjectsWithTag("enemy");
+		LabelCurrentEnemyLeft.text = "Pirates Ships : "+ enemyShips.Length.ToString();
 		LabelPirateKilled.gameObject.SetActive(true);
 		Invoke("hidePirateKilledLabel",6);
 		// Victory fires when no enemy-tagged object remains.
-		if(tGO.Length<1){
+		if(enemyShips.Length<1){
 			StartCoroutine(executeWinnerGame());
 		}
 	}
