@@ -181,7 +181,7 @@ public static class BBLevelHost {
 		list.playerCannonApplyDamage = 10;
 		list.pirateShipVelocity = 2+level;
 		list.playerShips = new GameObject[3];
-		for(int i=0;i<3;i++){
+		for(int i=0;i<list.playerShips.Length;i++){
 			GameObject ship = make("Ship"+(i+1),null,false);
 			ship.tag = "Player";
 			ship.AddComponent<BBShipController>();

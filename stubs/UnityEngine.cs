@@ -15,7 +15,7 @@ namespace UnityEngine {
 		public string name;
 		internal bool destroyed;
 
-		public static implicit operator bool(Object _o){ return (object)_o != null && !_o.destroyed; }
+		public static implicit operator bool(Object _o){ return _o != null && !_o.destroyed; }
 
 		internal Object clone(){ return (Object)MemberwiseClone(); }
 

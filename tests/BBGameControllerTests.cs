@@ -45,7 +45,7 @@ public class BBGameControllerTests {
 		Assert.NotNull(GameObject.Find("ButtonSHOOTFront"));
 		Assert.NotNull(GameObject.Find("ButtonARROW_UP"));
 		Assert.Null(GameObject.Find("MobileTiltControlRig"));
-		Assert.False((bool)controller().ButtonARROW_UP_accelerator);
+		Assert.False(controller().ButtonARROW_UP_accelerator);
 		Assert.Equal(new[]{10f,10f,4f},new[]{BBStaticVariable.f_cannonBallEnemyApplyDamage,BBStaticVariable.f_cannonBallPlayerApplyDamage,BBStaticVariable.f_pirateShipVelocity});
 		Assert.Equal(3,GameObject.FindGameObjectsWithTag("enemy").Length);
 		Assert.NotNull(GameObject.Find("HealthPickups2(Clone)"));
